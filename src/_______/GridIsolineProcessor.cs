@@ -137,6 +137,7 @@ namespace IXVOTEC.TELVOZO.GGMS.IsolineBuilder
                     {
                         for (double val = m_GridIsolineCreateInfo.FromIsoValue; val <= m_GridIsolineCreateInfo.ToIsoValue; val += m_GridIsolineCreateInfo.IsoValueInterval)
                         {
+                            if (val == 0) continue;
                             if (CalNodeValueTable[i, j].IsValid && Math.Abs(CalNodeValueTable[i, j].Value - val) < 0.00001)
                             {
                                 //VerticalAxis On Node
@@ -179,6 +180,7 @@ namespace IXVOTEC.TELVOZO.GGMS.IsolineBuilder
                 //行最后一个网格内（竖边X=nRow、横边Y=0施行判断）
                 for (double val = m_GridIsolineCreateInfo.FromIsoValue; val <= m_GridIsolineCreateInfo.ToIsoValue; val += m_GridIsolineCreateInfo.IsoValueInterval)
                 {
+                    if (val == 0) continue;
 
                     for (int i = 0; i < CalNodeValueTable.GetLength(1) - 1; i++)
                     {

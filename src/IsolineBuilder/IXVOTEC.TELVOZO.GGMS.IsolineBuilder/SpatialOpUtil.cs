@@ -22,5 +22,15 @@ namespace IXVOTEC.TELVOZO.GGMS.IsolineBuilder
             return Math.Sqrt((P1XPos - P2XPos) * (P1XPos - P2XPos) + (P1YPos - P2YPos) * (P1YPos - P2YPos));
 
         }
+        /// <summary>
+        /// 两个浮点数相加（按十进制计算，避免二进制误差累积，如0.1加0.2得0.3）
+        /// </summary>
+        /// <param name="Value">被加数</param>
+        /// <param name="AddValue">加数</param>
+        /// <returns></returns>
+        public static double ComDoubleAdd(this double Value, double AddValue)
+        {
+            return (double)((decimal)Value + (decimal)AddValue);
+        }
     }
 }
