@@ -49,7 +49,7 @@ namespace IsolineExample
     }
 
     /// <summary>
-    /// 示例：读入 Esri ASCII 格网，以网格和栅格方法生成等值线并打印
+    /// 示例：读入 Esri ASCII 格网，以网格、栅格和三角网三种方法生成等值线并打印
     /// </summary>
     internal static class Program
     {
@@ -108,6 +108,11 @@ namespace IsolineExample
                 Print(RasterWay.Key + ", clipped", pRasterCreator.CreateIsoLines(RasterWay.Value, true));
             }
 
+            TinIsolineCreator pTinCreator = new TinIsolineCreator(new TinIsolineCreateInfo(From, To, Interval, pBound, pEnvelope, Nodes), pHost);
+            pTinCreator.Create(false);
+            Print("tin", pTinCreator.ResultInfo);
+            pTinCreator.Create(pTinCreator.CreateInfo, true);
+            Print("tin, clipped", pTinCreator.ResultInfo);
             return 0;
         }
 

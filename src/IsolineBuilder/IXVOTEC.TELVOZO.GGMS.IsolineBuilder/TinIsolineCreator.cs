@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections;
 
 using ESRI.ArcGIS.Geodatabase;
+using ESRI.ArcGIS.Geometry;
 using System.ComponentModel;
 namespace IXVOTEC.TELVOZO.GGMS.IsolineBuilder
 {
@@ -134,7 +135,11 @@ namespace IXVOTEC.TELVOZO.GGMS.IsolineBuilder
         {
             if (m_CreateInfo == null) throw new Exception("等值线生成信息没有设置");
 
-            throw (new Exception("The method or operation is not implemented."));
+            m_TinProcessor = new TinIsolineProcessor(m_CreateInfo);
+            m_ResultInfo = m_TinProcessor.CreateIsoline();
+            if (IsClip)
+                ClipCurIsoline();
+            return true;
         }
         /// <summary>
         /// 生成三角网等值线
@@ -147,13 +152,42 @@ namespace IXVOTEC.TELVOZO.GGMS.IsolineBuilder
 
             m_CreateInfo = (TinIsolineCreateInfo)CreateInfo;
 
-            throw (new Exception("The method or operation is not implemented."));
+            return Create(IsClip);
         }
         #endregion
 
+        /// <summary>
+        /// 按制作范围裁剪等值线（与范围分离的等值线丢弃）
+        /// </summary>
         private bool ClipCurIsoline()
         {
-            throw (new Exception("The method or operation is not implemented."));
+            SortedList<double, List<IsolineResultInfo>> pClipedResultInfo = new SortedList<double, List<IsolineResultInfo>>();
+            foreach (KeyValuePair<double, List<IsolineResultInfo>> pIsoInfo in m_ResultInfo)
+            {
+                List<IsolineResultInfo> lstIsoResultInfo = new List<IsolineResultInfo>();
+                foreach (IsolineResultInfo pIsolineResult in pIsoInfo.Value)
+                {
+                    IRelationalOperator pRelaOper = pIsolineResult.ResultLine as IRelationalOperator;
+                    if (pRelaOper.Disjoint(m_CreateInfo.ValidBound))
+                        continue;
+                    ITopologicalOperator pTopoOperator = pIsolineResult.ResultLine as ITopologicalOperator;
+                    IGeometryCollection pClipedLines = pTopoOperator.Intersect(m_CreateInfo.ValidBound, esriGeometryDimension.esriGeometry1Dimension) as IGeometryCollection;
+                    for (int i = 0; i < pClipedLines.GeometryCount; i++)
+                    {
+                        IGeometryCollection pClipedLine = new PolylineClass();
+                        object Before = System.Reflection.Missing.Value;
+                        pClipedLine.AddGeometry(pClipedLines.get_Geometry(i), ref Before, ref Before);
+                        IZAware pZAware = pClipedLine as IZAware;
+                        pZAware.ZAware = true;
+                        IZ pZ = pClipedLine as IZ;
+                        pZ.SetConstantZ(pIsoInfo.Key);
+                        lstIsoResultInfo.Add(new IsolineResultInfo(pClipedLine as IPolyline, pIsoInfo.Key, true, true));
+                    }
+                }
+                pClipedResultInfo.Add(pIsoInfo.Key, lstIsoResultInfo);
+            }
+            m_ResultInfo = pClipedResultInfo;
+            return true;
         }
     }
 }
