@@ -213,9 +213,9 @@ namespace ESRI.ArcGIS.Geodatabase
             return new FeatureCursor(m_Features.ToList());
         }
 
-        internal void Store(Feature pFeature)
+        internal void Add(Feature pFeature)
         {
-            if (!m_Features.Contains(pFeature)) m_Features.Add(pFeature);
+            m_Features.Add(pFeature);
         }
 
         /// <summary>
@@ -236,6 +236,7 @@ namespace ESRI.ArcGIS.Geodatabase
     {
         private readonly FeatureClass m_pClass;
         private readonly object[] m_Values;
+        private bool m_IsStored = false;
 
         internal Feature(FeatureClass pClass, int FieldCount)
         {
@@ -263,9 +264,13 @@ namespace ESRI.ArcGIS.Geodatabase
             m_Values[Index] = Value;
         }
 
+        /// <summary>
+        /// 第一次保存时加入要素类
+        /// </summary>
         public void Store()
         {
-            m_pClass.Store(this);
+            if (!m_IsStored) m_pClass.Add(this);
+            m_IsStored = true;
         }
     }
 
