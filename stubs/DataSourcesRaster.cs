@@ -55,6 +55,7 @@ namespace ESRI.ArcGIS.DataSourcesRaster
         private readonly double m_YMin;
         private readonly double m_CellSize;
         private readonly double[,] m_Values;
+        private List<double[]> m_Triangles = null;
 
         internal RasterClass(double XMin, double YMin, double CellSize, double[,] Values)
         {
@@ -70,10 +71,11 @@ namespace ESRI.ArcGIS.DataSourcesRaster
         }
 
         /// <summary>
-        /// 像元中心相连的三角形（每四个相邻像元中心分成两个三角形，含无值像元的三角形跳过）
+        /// 像元中心相连的三角形（每四个相邻像元中心分成两个三角形，含无值像元的三角形跳过）；栅格不变，只构建一次
         /// </summary>
         internal List<double[]> Triangles()
         {
+            if (m_Triangles != null) return m_Triangles;
             List<double[]> Triangles = new List<double[]>();
             for (int r = 0; r + 1 < m_Values.GetLength(0); r++)
             {
@@ -84,6 +86,7 @@ namespace ESRI.ArcGIS.DataSourcesRaster
                     Triangles.AddRange(new[] { Triangle1, Triangle2 }.Where(t => !t.Any(double.IsNaN)));
                 }
             }
+            m_Triangles = Triangles;
             return Triangles;
         }
 
