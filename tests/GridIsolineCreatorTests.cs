@@ -61,5 +61,52 @@ namespace IXVOTEC.TELVOZO.GGMS.IsolineBuilder.Tests
             Assert.Equal(new double[] { -10, 10 }, pCreator.ResultInfo.Keys);
             Field.AssertRing(pCreator.ResultInfo[10], 10, 10);
         }
+
+        /// <summary>
+        /// 鞍点场：一个100×50米的网格，一对对角结点高于10，另一对低于10，中心高于10
+        /// </summary>
+        private class SaddleField : ICreateIsolineHost
+        {
+            internal static double Value(double XPos, double YPos)
+            {
+                double U = (XPos - 1000) / 50 - 1;
+                double V = (YPos - 2000) / 25 - 1;
+                return 10.5 + U * V - V * V;
+            }
+
+            public IsoNodeValueBaseInfo CalcNodeValue(double XPos, double YPos)
+            {
+                return new GridDataNodeValueInfo(XPos, YPos, Value(XPos, YPos), true);
+            }
+
+            public void DrawPoint(double X, double Y)
+            {
+            }
+
+            public void DrawText(string text, double XPOS, double YPOS)
+            {
+            }
+        }
+
+        [Fact]
+        public void YSpacingPlacesLastRowCrossingsAndTheSaddleCentre()
+        {
+            GridDataNodeValueInfo[,] Nodes = new GridDataNodeValueInfo[2, 2];
+            for (int i = 0; i < 2; i++)
+                for (int j = 0; j < 2; j++)
+                    Nodes[i, j] = new GridDataNodeValueInfo(1000 + i * 100, 2000 + j * 50, SaddleField.Value(1000 + i * 100, 2000 + j * 50), true);
+            IEnvelope pEnvelope = new EnvelopeClass();
+            pEnvelope.PutCoords(1000, 2000, 1100, 2050);
+            GridIsolineCreateInfo pCreateInfo = new GridIsolineCreateInfo(10, 10, 10, null, Nodes, 100, pEnvelope, 0);
+            pCreateInfo.GridSpacePlus = 50;
+            GridIsolineCreator pCreator = new GridIsolineCreator(pCreateInfo, new SaddleField());
+
+            pCreator.Create(false);
+
+            //两条线各切去一个低结点，高结点经中心相连
+            Assert.Equal(new[] { "1000,2012.5 1075,2050", "1025,2000 1100,2037.5" }, pCreator.ResultInfo[10]
+                .Select(pIsoline => string.Join(" ", ConeField.Points(pIsoline).OrderBy(pPoint => pPoint.X).Select(pPoint => FormattableString.Invariant($"{pPoint.X},{pPoint.Y}"))))
+                .OrderBy(Line => Line));
+        }
     }
 }

@@ -198,7 +198,7 @@ namespace IXVOTEC.TELVOZO.GGMS.IsolineBuilder
                         else if (CalNodeValueTable[nRow, i].IsValid && CalNodeValueTable[nRow, i + 1].IsValid && ((CalNodeValueTable[nRow, i].Value < val && CalNodeValueTable[nRow, i + 1].Value > val) || (CalNodeValueTable[nRow, i].Value > val && CalNodeValueTable[nRow, i + 1].Value < val)))
                         {
                             object[] _row ={CalNodeValueTable[nRow,i].XPos,
-                                GridSpace/(CalNodeValueTable[nRow,i+1].Value - CalNodeValueTable[nRow,i].Value)*(val-CalNodeValueTable[nRow,i].Value)+CalNodeValueTable[nRow,i].YPos,
+                                GridSpacePlus/(CalNodeValueTable[nRow,i+1].Value - CalNodeValueTable[nRow,i].Value)*(val-CalNodeValueTable[nRow,i].Value)+CalNodeValueTable[nRow,i].YPos,
                                 val,1,nRow,i,
                                 1};
                             pDataTable.Rows.Add(_row); //XPos YPos Value Flag D1 D2 
@@ -752,12 +752,12 @@ namespace IXVOTEC.TELVOZO.GGMS.IsolineBuilder
                 if (IsAdd == true)
                 {
                     xPos = m_GridIsolineCreateInfo.NodeValueInfoTable[CurGridDataNodeValueInfo.D1, CurGridDataNodeValueInfo.D2].XPos + m_GridIsolineCreateInfo.GridSpace / 2;
-                    yPos = m_GridIsolineCreateInfo.NodeValueInfoTable[CurGridDataNodeValueInfo.D1, CurGridDataNodeValueInfo.D2].YPos + m_GridIsolineCreateInfo.GridSpace / 2;
+                    yPos = m_GridIsolineCreateInfo.NodeValueInfoTable[CurGridDataNodeValueInfo.D1, CurGridDataNodeValueInfo.D2].YPos + m_GridIsolineCreateInfo.GridSpacePlus / 2;
                 }
                 else
                 {
                     xPos = m_GridIsolineCreateInfo.NodeValueInfoTable[CurGridDataNodeValueInfo.D1, CurGridDataNodeValueInfo.D2].XPos - m_GridIsolineCreateInfo.GridSpace / 2;
-                    yPos = m_GridIsolineCreateInfo.NodeValueInfoTable[CurGridDataNodeValueInfo.D1, CurGridDataNodeValueInfo.D2].YPos + m_GridIsolineCreateInfo.GridSpace / 2;
+                    yPos = m_GridIsolineCreateInfo.NodeValueInfoTable[CurGridDataNodeValueInfo.D1, CurGridDataNodeValueInfo.D2].YPos + m_GridIsolineCreateInfo.GridSpacePlus / 2;
                 }
             }
             else
@@ -765,12 +765,12 @@ namespace IXVOTEC.TELVOZO.GGMS.IsolineBuilder
                 if (IsAdd == true)
                 {
                     xPos = m_GridIsolineCreateInfo.NodeValueInfoTable[CurGridDataNodeValueInfo.D1, CurGridDataNodeValueInfo.D2].XPos + m_GridIsolineCreateInfo.GridSpace / 2;
-                    yPos = m_GridIsolineCreateInfo.NodeValueInfoTable[CurGridDataNodeValueInfo.D1, CurGridDataNodeValueInfo.D2].YPos + m_GridIsolineCreateInfo.GridSpace / 2;
+                    yPos = m_GridIsolineCreateInfo.NodeValueInfoTable[CurGridDataNodeValueInfo.D1, CurGridDataNodeValueInfo.D2].YPos + m_GridIsolineCreateInfo.GridSpacePlus / 2;
                 }
                 else
                 {
                     xPos = m_GridIsolineCreateInfo.NodeValueInfoTable[CurGridDataNodeValueInfo.D1, CurGridDataNodeValueInfo.D2].XPos + m_GridIsolineCreateInfo.GridSpace / 2;
-                    yPos = m_GridIsolineCreateInfo.NodeValueInfoTable[CurGridDataNodeValueInfo.D1, CurGridDataNodeValueInfo.D2].YPos - m_GridIsolineCreateInfo.GridSpace / 2;
+                    yPos = m_GridIsolineCreateInfo.NodeValueInfoTable[CurGridDataNodeValueInfo.D1, CurGridDataNodeValueInfo.D2].YPos - m_GridIsolineCreateInfo.GridSpacePlus / 2;
                 }
             }
             return m_CreateHost.CalcNodeValue(xPos, yPos).Value;

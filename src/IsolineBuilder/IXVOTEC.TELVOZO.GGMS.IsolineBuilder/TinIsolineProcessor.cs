@@ -72,6 +72,11 @@ namespace IXVOTEC.TELVOZO.GGMS.IsolineBuilder
                 SaveIsolinePoint();
                 CreateIsolineTin();
             }
+            else if (Directory.Exists(m_ShapeFileDir))
+            {
+                //删除旧的等值线文件目录
+                Directory.Delete(m_ShapeFileDir, true);
+            }
             CreateAllIsoline();
             SmoothIsoline();
             return m_ResultInfo;
