@@ -30,7 +30,7 @@ namespace IXVOTEC.TELVOZO.GGMS.IsolineBuilder
         {
             m_IsoPointDataTable = CreateIsoPointDataTable();
             ///结果字典（key：等值值；value：线段的集合，表示某个等值值下的所有线段）
-            SortedList<double, List<IsolineResultInfo>> pResultHashtable = new SortedList<double, List<IsolineResultInfo>>();
+            SortedList<double, List<IsolineResultInfo>> pResultInfo = new SortedList<double, List<IsolineResultInfo>>();
 
             for (double val = m_GridIsolineCreateInfo.FromIsoValue; val <= m_GridIsolineCreateInfo.ToIsoValue; val += m_GridIsolineCreateInfo.IsoValueInterval)
             {
@@ -107,9 +107,9 @@ namespace IXVOTEC.TELVOZO.GGMS.IsolineBuilder
                         }
                     }
                 }
-                pResultHashtable.Add(val, pIsolineList);
+                pResultInfo.Add(val, pIsolineList);
             }
-            return pResultHashtable;
+            return pResultInfo;
         }
         /// <summary>
         /// 创建每条等值线经过的点

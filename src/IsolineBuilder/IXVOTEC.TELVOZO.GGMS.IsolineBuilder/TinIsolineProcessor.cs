@@ -205,7 +205,7 @@ namespace IXVOTEC.TELVOZO.GGMS.IsolineBuilder
             return true;
         }
         /// <summary>
-        /// 等值线双线化
+        /// 等值线光滑处理
         /// </summary>
         /// <returns></returns>
         private bool SmoothIsoline()

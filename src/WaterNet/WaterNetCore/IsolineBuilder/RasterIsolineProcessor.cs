@@ -243,8 +243,8 @@ namespace IXVOTEC.TELVOZO.GGMS.IsolineBuilder
                 Directory.CreateDirectory(m_RasterFileDir);
                 //设置插值空间分析环境
                 FunCheckSpatialAnalysisLicense();
-                IInterpolationOp2 idwInterpolation = new RasterInterpolationOpClass();
-                IRasterAnalysisEnvironment pEnvironment = (IRasterAnalysisEnvironment)idwInterpolation;
+                IInterpolationOp2 pInterpolationOp = new RasterInterpolationOpClass();
+                IRasterAnalysisEnvironment pEnvironment = (IRasterAnalysisEnvironment)pInterpolationOp;
                 object pCellsize = 39.13;
                 pEnvironment.SetCellSize(esriRasterEnvSettingEnum.esriRasterEnvValue, ref pCellsize);//设置单元格大小
                 //设置输出栅格数据的坐标系
@@ -262,7 +262,7 @@ namespace IXVOTEC.TELVOZO.GGMS.IsolineBuilder
                 IRasterRadius pRasterRadius = new RasterRadiusClass();
                 pRasterRadius.SetVariable((int)12, ref radiusFixed);//搜索点数为12
 
-                IRaster pNewRaster = idwInterpolation.NaturalNeighbor(pFeaDesc as IGeoDataset) as IRaster;
+                IRaster pNewRaster = pInterpolationOp.NaturalNeighbor(pFeaDesc as IGeoDataset) as IRaster;
   
                 //保存数据到临时栅格文件目录
                 IWorkspaceFactory pWorkspaceFactory = new RasterWorkspaceFactoryClass();
@@ -340,16 +340,16 @@ namespace IXVOTEC.TELVOZO.GGMS.IsolineBuilder
                         if (IsNeedClip)
                         {
                             //对等值线根据边界进行边界处理
-                            IGeometryCollection pClipedFeatureClass = pTopoOperator.Intersect(m_CreateInfo.ValidBound, esriGeometryDimension.esriGeometry1Dimension) as IGeometryCollection;
-                            for (Int32 i = 0; i < pClipedFeatureClass.GeometryCount; i++)//处理边界处理后的每个要素
+                            IGeometryCollection pClipedLines = pTopoOperator.Intersect(m_CreateInfo.ValidBound, esriGeometryDimension.esriGeometry1Dimension) as IGeometryCollection;
+                            for (Int32 i = 0; i < pClipedLines.GeometryCount; i++)//处理边界处理后的每个要素
                             {
                                 //加入到结果集，以提供给Smooth函数操作，得出光滑曲线
-                                IGeometryCollection pCompatiableLineFeature = new PolylineClass();
-                                IGeometry pGeometry = pClipedFeatureClass.get_Geometry(i);
+                                IGeometryCollection pClipedLine = new PolylineClass();
+                                IGeometry pGeometry = pClipedLines.get_Geometry(i);
                                 object Before = System.Reflection.Missing.Value;
-                                pCompatiableLineFeature.AddGeometry(pGeometry, ref Before, ref Before);
+                                pClipedLine.AddGeometry(pGeometry, ref Before, ref Before);
 
-                                IPolyline pPolyLine = pCompatiableLineFeature as IPolyline;
+                                IPolyline pPolyLine = pClipedLine as IPolyline;
 
                                 //判断Polyline是否有效
                                 if (null != pPolyLine && !pPolyLine.IsEmpty)
