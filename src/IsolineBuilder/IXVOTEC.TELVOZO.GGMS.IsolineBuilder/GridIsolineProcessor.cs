@@ -13,7 +13,6 @@ namespace IXVOTEC.TELVOZO.GGMS.IsolineBuilder
         private GridIsolineCreateInfo m_GridIsolineCreateInfo;
         /// <summary>
         /// 线上所有点的属性表
-        /// V0.1
         /// </summary>
         private DataTable m_IsoPointDataTable = null;
         private ICreateIsolineHost m_CreateHost = null;

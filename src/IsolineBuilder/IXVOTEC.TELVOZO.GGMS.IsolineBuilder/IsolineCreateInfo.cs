@@ -49,7 +49,7 @@ namespace IXVOTEC.TELVOZO.GGMS.IsolineBuilder
         /// <param name="IsoValueInterval">制作间隔值</param>
         /// <param name="ValidBound">制作范围</param>
         public IsolineCreateInfo(double FromIsoValue, double ToIsoValue, double IsoValueInterval, IPolygon ValidBound)
-            : this(FromIsoValue, ToIsoValue, IsoValueInterval, ValidBound, (IEnvelope)null)
+            : this(FromIsoValue, ToIsoValue, IsoValueInterval, ValidBound, null)
         {
             if (ValidBound != null)
                 m_pIsoNodeEnvelope = ValidBound.Envelope;
@@ -75,7 +75,7 @@ namespace IXVOTEC.TELVOZO.GGMS.IsolineBuilder
         /// <param name="ValidBound">制作范围</param>
         /// <param name="InterpolateMethod">插值方法</param>
         public IsolineCreateInfo(double FromIsoValue, double ToIsoValue, double IsoValueInterval, IPolygon ValidBound, EnumIsolineInterpolate InterpolateMethod)
-            : this(FromIsoValue, ToIsoValue, IsoValueInterval, ValidBound, (IEnvelope)null, InterpolateMethod)
+            : this(FromIsoValue, ToIsoValue, IsoValueInterval, ValidBound, null, InterpolateMethod)
         {
             if (ValidBound != null)
                 m_pIsoNodeEnvelope = ValidBound.Envelope;

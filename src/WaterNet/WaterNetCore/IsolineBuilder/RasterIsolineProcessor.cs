@@ -260,7 +260,7 @@ namespace IXVOTEC.TELVOZO.GGMS.IsolineBuilder
                 //定制插值参数
                 object radiusFixed = System.Reflection.Missing.Value;
                 IRasterRadius pRasterRadius = new RasterRadiusClass();
-                pRasterRadius.SetVariable((int)12, ref radiusFixed);//搜索点数为12
+                pRasterRadius.SetVariable(12, ref radiusFixed);//搜索点数为12
 
                 IRaster pNewRaster = pInterpolationOp.NaturalNeighbor(pFeaDesc as IGeoDataset) as IRaster;
   
