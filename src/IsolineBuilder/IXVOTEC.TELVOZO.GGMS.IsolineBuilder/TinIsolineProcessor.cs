@@ -65,17 +65,17 @@ namespace IXVOTEC.TELVOZO.GGMS.IsolineBuilder
         /// </summary>
         internal SortedList<double, List<IsolineResultInfo>> CreateIsoline()
         {
+            //删除旧的临时文件目录
+            if (Directory.Exists(m_ShapeFileDir))
+            {
+                Directory.Delete(m_ShapeFileDir, true);
+            }
             //没有传入三角网时，由站位数据创建
             if (null == m_pIsolineTin)
             {
                 CreateLocalShapeFile();
                 SaveIsolinePoint();
                 CreateIsolineTin();
-            }
-            else if (Directory.Exists(m_ShapeFileDir))
-            {
-                //删除旧的等值线文件目录
-                Directory.Delete(m_ShapeFileDir, true);
             }
             CreateAllIsoline();
             SmoothIsoline();
@@ -88,11 +88,6 @@ namespace IXVOTEC.TELVOZO.GGMS.IsolineBuilder
         /// <returns></returns>
         private bool CreateLocalShapeFile()
         {
-            //删除旧的点集文件目录
-            if (Directory.Exists(m_ShapeFileDir))
-            {
-                Directory.Delete(m_ShapeFileDir, true);
-            }
             m_pIsolineFeatClass = CreateTempFeatureClass(CPointFileName, esriGeometryType.esriGeometryPoint, CDepthFieldName);
             return true;
         }
